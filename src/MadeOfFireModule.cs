@@ -44,6 +44,8 @@ public class MadeOfFireModule : EverestModule {
             // through the normal death path.
             if (!self.Leader.Followers.Any(follower => follower.Entity is Strawberry ch && ch.Golden)) {
                 if (level != null) {
+                    // DeathNumber sets its flags on this level's session.
+                    Level = level;
                     // The tracked DeathNumber is the per-level counter. It is only created when
                     // the level has none, so a counter from the current room stays in use and its
                     // count carries over.

@@ -1,0 +1,4 @@
+namespace Celeste.Mod.MadeOfFire;
+
+public class MadeOfFireModuleSaveData : EverestModuleSaveData {
+}
