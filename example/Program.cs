@@ -29,6 +29,7 @@ BulletHellBattles.StartBattle("zaldarex_aurorashell_madeoffire", level, player);
 
 string hud = "";
 int nextReport = 0;
+double song = 0;
 while (player.Scene == level && level.Session.Level == "madeoffire") {
     level.Update();
     level.Render();
@@ -37,7 +38,7 @@ while (player.Scene == level && level.Session.Level == "madeoffire") {
         hud = drawn;
         Console.WriteLine($"life lost: HUD {hud}");
     }
-    double song = Audio.CurrentMusicEventInstance.Seconds;
+    song = Audio.CurrentMusicEventInstance.Seconds;
     if (song >= nextReport) {
         nextReport++;
         Console.WriteLine($"song {song:0.00} s: bullets {level.Entities.Count(e => e is Bullet)}, beams {level.Entities.Count(e => e is Beam)}, "
@@ -45,6 +46,6 @@ while (player.Scene == level && level.Session.Level == "madeoffire") {
     }
 }
 Console.WriteLine(player.Scene == level
-    ? $"teleported to room {level.Session.Level} at song {Audio.CurrentMusicEventInstance.Seconds:0.00} s"
-    : $"the player died at song {Audio.CurrentMusicEventInstance.Seconds:0.00} s");
+    ? $"teleported to room {level.Session.Level} at song {song:0.00} s"
+    : $"the player died at song {song:0.00} s");
 module.Unload();

@@ -1,9 +1,7 @@
 using System;
 using System.IO;
 using Celeste;
-using Celeste.Mod;
 using Celeste.Mod.AurorasHelper;
-using Celeste.Mod.MadeOfFire;
 using Microsoft.Xna.Framework;
 using Xunit;
 

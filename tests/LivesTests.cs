@@ -1,4 +1,3 @@
-using System.Linq;
 using Celeste;
 using Microsoft.Xna.Framework;
 using Monocle;

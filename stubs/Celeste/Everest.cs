@@ -2,7 +2,6 @@
 // joins a module, the logger and the Player.Die hook.
 using System;
 using System.Collections.Generic;
-using Microsoft.Xna.Framework;
 
 namespace Celeste.Mod;
 
