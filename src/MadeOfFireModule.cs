@@ -22,6 +22,7 @@ public class MadeOfFireModule : EverestModule {
     private static Level Level;
     private Vector2 bounds;
     private DeathNumber deathnumber;
+    private Level deathnumberAddedTo;
 
     public MadeOfFireModule() {
         Instance = this;
@@ -48,10 +49,13 @@ public class MadeOfFireModule : EverestModule {
                     Level = level;
                     // The tracked DeathNumber is the per-level counter. It is only created when
                     // the level has none, so a counter from the current room stays in use and its
-                    // count carries over.
-                    if (level.Tracker.GetEntity<DeathNumber>() == null) {
+                    // count carries over. The tracker learns of a new counter only in the next
+                    // frame, so until this frame ends the one just added is kept.
+                    if (level.Tracker.GetEntity<DeathNumber>() == null && deathnumberAddedTo != level) {
                         deathnumber = new DeathNumber();
                         level.Add(deathnumber);
+                        deathnumberAddedTo = level;
+                        level.OnEndOfFrame += () => deathnumberAddedTo = null;
                     }
                     // AddDeath returns false while lives remain. The hook then returns null, orig
                     // is never called, and the player stays alive. Only the tenth counted death

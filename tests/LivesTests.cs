@@ -60,7 +60,7 @@ public class LivesTests {
         Game.Frames(level, 1);
         player.Die(Vector2.UnitX);
         level.Render();
-        Assert.Contains(Draw.Screen, line => line.StartsWith("text \"8\""));
+        Assert.StartsWith("text \"8\"", Assert.Single(Draw.Screen, line => line.StartsWith("text")));
     }
 
     [Theory]

@@ -53,8 +53,10 @@ public class Component {
 public class Scene {
     public readonly List<Entity> Entities = new();
     public event Action OnEndOfFrame;
+    private List<Entity> tracked = new();
 
-    public Tracker Tracker => new(Entities);
+    // As in the host, the tracker learns of an added entity when the next frame starts.
+    public Tracker Tracker => new(tracked.Where(Entities.Contains).ToList());
 
     public void Add(Entity entity) {
         entity.Scene = this;
@@ -68,6 +70,7 @@ public class Scene {
     }
 
     public virtual void Update() {
+        tracked = Entities.ToList();
         foreach (var entity in Entities.ToList()) {
             if (entity.Scene == this) {
                 entity.Update();
