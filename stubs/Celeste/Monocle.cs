@@ -71,7 +71,7 @@ public class Scene {
 
     public virtual void Update() {
         tracked = Entities.ToList();
-        foreach (var entity in Entities.ToList()) {
+        foreach (var entity in tracked) {
             if (entity.Scene == this) {
                 entity.Update();
             }
