@@ -91,7 +91,7 @@ public class MadeOfFireModule : EverestModule {
             // Shows lives left rather than deaths taken. With deaths = 3 it shows "7".
             string num = (10 - this.deaths).ToString();
             Vector2 position = new(10f, 200f);
-            Vector2 m = ActiveFont.Measure(num.ToString());
+            Vector2 m = ActiveFont.Measure(num);
             // The text is shifted right by its own width, so a two-digit "10" and a one-digit "9"
             // both start past the left margin.
             position.X += m.X;
@@ -151,9 +151,6 @@ public class MadeOfFireModule : EverestModule {
     }
     
     private float getSongTime() {
-        FMOD.Channel channel = null;
-        uint position = 0;
-
         // A hard-coded switch that turns on verbose logging of each FMOD step. Warnings on failure
         // are logged either way.
         bool debug = false;
@@ -183,7 +180,7 @@ public class MadeOfFireModule : EverestModule {
             Logger.Warn("AH DEBUG", $"Attempt to get channel group 0 of channel group (what) {result}");
             return 0f;
         }
-        result = channelGroup2.getChannel(0, out channel);
+        result = channelGroup2.getChannel(0, out FMOD.Channel channel);
         if (debug) {
             Logger.Log("AH DEBUG", $"Attempt to get channel {result}");
         }
@@ -191,7 +188,7 @@ public class MadeOfFireModule : EverestModule {
             Logger.Warn("AH DEBUG", $"Attempt to get channel {result}");
             return 0f;
         }
-        result = channel.getPosition(out position, FMOD.TIMEUNIT.MS);
+        result = channel.getPosition(out uint position, FMOD.TIMEUNIT.MS);
         if (debug) {
             Logger.Log("AH DEBUG", $"Attempt to get position {result}");
         }
@@ -227,7 +224,7 @@ public class MadeOfFireModule : EverestModule {
 
     IEnumerator Attack() {
         // Attack only runs once SetGameData has provided a helper, level and player.
-        if (!(bulletHellHelper == null)) {
+        if (bulletHellHelper != null) {
           var start_tl1 = new Vector2(3, 3);
           var start_tr1 = new Vector2(316, 3);
           var start_bl1 = new Vector2(3, 177);
