@@ -43,7 +43,7 @@ public class MadeOfFireModule : EverestModule {
         if (level?.Session?.Area.SID + ":" + level?.Session.Level == "ZaldaRex/AurorasHell/madeoffire:madeoffire" && !evenIfInvincible) {
             // A run carrying a golden strawberry skips the life counter, so every death in it goes
             // through the normal death path.
-            if (!self.Leader.Followers.Any(follower => follower.Entity is Strawberry ch && ch.Golden)) {
+            if (!self.Leader.Followers.Any(follower => follower.Entity is Strawberry strawberry && strawberry.Golden)) {
                 if (level != null) {
                     // DeathNumber sets its flags on this level's session.
                     Level = level;
@@ -520,24 +520,24 @@ public class MadeOfFireModule : EverestModule {
         }
 
         IEnumerator holdLightning2Follow() {
-            int cd = 20;
-            int i = 1;
+            int x = 20;
+            int direction = 1;
             while (true) {
-                // cd sweeps across 20, 80, … in steps of 60. Once it passes the 20–300 range it is
+                // x sweeps across 20, 80, … in steps of 60. Once it passes the 20–300 range it is
                 // clamped to that end, the direction flips, and a floor beam fires in the new
                 // direction.
-                cd += 60 * i;
-                if (cd < 20 || cd > 300) {
-                    i *= -1;
-                    if (i == -1) {
-                        cd = 300;
+                x += 60 * direction;
+                if (x < 20 || x > 300) {
+                    direction *= -1;
+                    if (direction == -1) {
+                        x = 300;
                     }
-                    if (i == 1) {
-                        cd = 20;
+                    if (direction == 1) {
+                        x = 20;
                     }
-                    bulletHellHelper.ShootBeam(new Vector2(cd, 170), new Vector2(cd + i, 170));
+                    bulletHellHelper.ShootBeam(new Vector2(x, 170), new Vector2(x + direction, 170));
                 }
-                this.shootRingAt(new (cd, 13), 20);
+                this.shootRingAt(new (x, 13), 20);
 
                 yield return .5f;
             }
