@@ -473,8 +473,8 @@ public class MadeOfFireModule : EverestModule {
 
                 // The offset angle is 0–89°, measured from straight down toward the inside, so
                 // bullets land inside the quarter circle of radius 100 around each top corner.
-                this.shootBulletTL(new Vector2(3, 3) + Vector2.UnitY.Rotate(-MathF.PI / 180f * offset) * 100);
-                this.shootBulletTR(new Vector2(316, 3) + Vector2.UnitY.Rotate(MathF.PI / 180f * offset2) * 100);
+                this.shootBulletTL(start_tl1 + Vector2.UnitY.Rotate(-MathF.PI / 180f * offset) * 100);
+                this.shootBulletTR(start_tr1 + Vector2.UnitY.Rotate(MathF.PI / 180f * offset2) * 100);
 
               yield return .051f;
             }
