@@ -89,17 +89,17 @@ public class MadeOfFireModule : EverestModule {
             base.Render();
 
             // Shows lives left rather than deaths taken. With deaths = 3 it shows "7".
-            string num = (10 - this.deaths).ToString();
+            string lives = (10 - this.deaths).ToString();
             Vector2 position = new(10f, 200f);
-            Vector2 m = ActiveFont.Measure(num);
+            Vector2 size = ActiveFont.Measure(lives);
             // The text is shifted right by its own width, so a two-digit "10" and a one-digit "9"
             // both start past the left margin.
-            position.X += m.X;
+            position.X += size.X;
 
             // The backing box is sized by the text "333" so that its width stays the same however
             // many digits are shown.
-            Draw.Rect(new Vector2(0, 200 - m.Y), ActiveFont.Measure("333").X, m.Y, Color.Black * 0.8f);
-            ActiveFont.DrawOutline(num, position, Vector2.One, Vector2.One, Color.White, 2f, Color.Black);
+            Draw.Rect(new Vector2(0, 200 - size.Y), ActiveFont.Measure("333").X, size.Y, Color.Black * 0.8f);
+            ActiveFont.DrawOutline(lives, position, Vector2.One, Vector2.One, Color.White, 2f, Color.Black);
         }
         public override void Update() {
             base.Update();
@@ -172,7 +172,7 @@ public class MadeOfFireModule : EverestModule {
         // The playback position is read from the first channel of the first subgroup of the
         // event's channel group. This assumes the song's audio sits at that place in the group
         // tree.
-        result = channelGroup.getGroup(0, out FMOD.ChannelGroup channelGroup2);
+        result = channelGroup.getGroup(0, out FMOD.ChannelGroup subGroup);
         if (debug) {
             Logger.Log("AH DEBUG", $"Attempt to get channel group 0 of channel group (what) {result}");
         }
@@ -180,7 +180,7 @@ public class MadeOfFireModule : EverestModule {
             Logger.Warn("AH DEBUG", $"Attempt to get channel group 0 of channel group (what) {result}");
             return 0f;
         }
-        result = channelGroup2.getChannel(0, out FMOD.Channel channel);
+        result = subGroup.getChannel(0, out FMOD.Channel channel);
         if (debug) {
             Logger.Log("AH DEBUG", $"Attempt to get channel {result}");
         }
@@ -508,13 +508,13 @@ public class MadeOfFireModule : EverestModule {
             int counter = 0;
             while (true) {
                 counter++;
-                float x2 = AurorasHelperModule.Instance.random.Next(12, 306);
+                float x = AurorasHelperModule.Instance.random.Next(12, 306);
                 // Every eighth beam falls on the player's current x instead of a random one.
                 if (counter == 8) {
-                    x2 = holdLightningPosition().X;
+                    x = holdLightningPosition().X;
                     counter = 0;
                 }
-                this.bulletHellHelper.ShootBeam(new Vector2(x2, 0), new Vector2(x2, 1));
+                this.bulletHellHelper.ShootBeam(new Vector2(x, 0), new Vector2(x, 1));
                 yield return 0.175f;
             }
         }
